@@ -170,8 +170,8 @@ public class MakingDungeon : MonoBehaviour
             x = InitX;
             y = 0;
 
-            // 0 ~ (FM-j)Number
-            int randSpawn = Random.Range(0, FM - j);
+            // 0 ~ (FM-MonsterNum-j)Number
+            int randSpawn = Random.Range(0, FM - MonsterNum - j);
             int count = 0;
             for (int i = 0; i < data.Length; i++)
             {
