@@ -146,7 +146,7 @@ public class Monster : MyObject {
 
         if (VP * 0.01f * ad >= 1)
         {
-            GetHeal(AD * 0.01f * VP);
+            GetHeal(ad * 0.01f * VP);
         }
 
         yield return new WaitForSeconds(0.53f);
@@ -161,7 +161,7 @@ public class Monster : MyObject {
 
     void GoBack()
     {
-        if (fsmState == MonsterFSM.IDLE) return;
+        if (fsmState == MonsterFSM.IDLE && transform.position == originPos) return;
         if (stopUpdate) return;
 
         StartCoroutine(goBack());

@@ -31,11 +31,11 @@ public class MyObject : MonoBehaviour
         {
             if (GetPer(CRT))
             {
-                return Random.Range(Mathf.FloorToInt(MinAD), Mathf.FloorToInt(MaxAD)) * (1 + CRA * 0.01f);
+                return Random.Range(Mathf.FloorToInt(MinAD), Mathf.FloorToInt(MaxAD) + 1) * (1 + CRA * 0.01f);
             }
             else
             {
-                return Random.Range(Mathf.FloorToInt(MinAD), Mathf.FloorToInt(MaxAD));
+                return Random.Range(Mathf.FloorToInt(MinAD), Mathf.FloorToInt(MaxAD) + 1);
             }
         }
     }

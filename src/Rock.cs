@@ -27,7 +27,7 @@ public class Rock : MonoBehaviour {
         isOpen = true;
 
         aniController.SetBool("OPEN", true);
-        StopCoroutine("AnimationCallback");
+        StopAllCoroutines();
         // With aniTime 1, the collider turns into a trigger 0.7 s later.
         StartCoroutine(AnimationCallback(1, true));
 
@@ -40,7 +40,7 @@ public class Rock : MonoBehaviour {
         isOpen = false;
 
         aniController.SetBool("OPEN", false);
-        StopCoroutine("AnimationCallback");
+        StopAllCoroutines();
         StartCoroutine(AnimationCallback(1, false));
     }
 

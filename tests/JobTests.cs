@@ -165,9 +165,14 @@ public class JobTests : Play
         Assert.Equal(Monster.MonsterFSM.IDLE, m.fsmState);
         Assert.Equal(m.originPos, m.transform.position);
 
-        player.transform.position = p + new Vector3(2, 0, 0);
-        Run("wait 50");
+        player.transform.position = p;
+        Run("wait 100");
         Assert.True(player.HP < 300);
+
+        // Left right after an attack away from home, it goes home too.
+        player.transform.position += new Vector3(0, 0, 50);
+        Run("wait 150");
+        Assert.Equal(m.originPos, m.transform.position);
     }
 
     [Fact]

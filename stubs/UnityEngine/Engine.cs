@@ -126,12 +126,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake");
             }
-            if (!active) {
-                foreach (var c in coroutines.Where(c => c.owner == b).ToArray()) {
-                    c.done = true;
-                    coroutines.Remove(c);
-                }
-            }
+            if (!active) b.StopAllCoroutines();
             bool live = active && b.enabled;
             if (live == b.live) return;
             b.live = live;

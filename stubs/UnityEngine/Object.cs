@@ -147,8 +147,12 @@ namespace UnityEngine
             Engine.Step(c);
         }
 
-        // Unity stops only coroutines that were started by name, and none are here.
-        public void StopCoroutine(string methodName) { }
+        public void StopAllCoroutines() {
+            foreach (var c in Engine.coroutines.Where(c => c.owner == this).ToArray()) {
+                c.done = true;
+                Engine.coroutines.Remove(c);
+            }
+        }
     }
 
     public class Transform : Component
