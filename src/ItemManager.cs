@@ -21,7 +21,7 @@ public class ItemManager : MonoBehaviour
 
     public GameObject itemPrefab;
 
-    Vector3 AAA = new Vector3(0, 0.2f, 0);
+    Vector3 rayOffset = new Vector3(0, 0.2f, 0);
 
     void Start()
     {
@@ -57,7 +57,7 @@ public class ItemManager : MonoBehaviour
 
             RaycastHit hit;
 
-            if (Physics.Raycast(_pos + AAA, _targetPos - _pos, out hit, _len))
+            if (Physics.Raycast(_pos + rayOffset, _targetPos - _pos, out hit, _len))
             {
                 if (hit.collider.gameObject == itemList[i].gameObject)
                 {
