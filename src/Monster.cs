@@ -87,14 +87,14 @@ public class Monster : MyObject {
 
         if (stopUpdate) return;
 
-        float W1F1Dist = Vector3.Distance(originPos, TO.transform.position);
-        float W1T1Dist = Vector3.Distance(transform.position, TO.transform.position);
+        float originToTargetDist = Vector3.Distance(originPos, TO.transform.position);
+        float targetDist = Vector3.Distance(transform.position, TO.transform.position);
 
-        if (W1T1Dist <= AR)
+        if (targetDist <= AR)
         {
             Attack();
         }
-        else if (W1T1Dist <= FR && W1F1Dist < FR - AR)
+        else if (targetDist <= FR && originToTargetDist < FR - AR)
         {
             UpdateMove();
         }
