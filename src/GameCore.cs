@@ -43,7 +43,6 @@ public class GameCore : MonoBehaviour
     }
 
     Vector3 way = Vector3.zero;
-    Vector3 _one = Vector3.zero;
 
     // Update is called once per frame
     void Update()
@@ -75,12 +74,12 @@ public class GameCore : MonoBehaviour
             way.x += 1;
         }
 
-        if (joyStick.axis != _one)
+        if (joyStick.axis != Vector3.zero)
         {
             way = joyStick.axis;
         }
 
-        if (way != _one)
+        if (way != Vector3.zero)
         {
             player.SetWay(way);
         }
