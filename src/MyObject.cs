@@ -68,9 +68,9 @@ public class MyObject : MonoBehaviour
 
     bool GetPer(float _per)
     {
-        float ad = Random.Range(0, 101);
+        float roll = Random.Range(0, 101);
 
-        if (ad <= _per)
+        if (roll <= _per)
         {
             return true;
         }
