@@ -59,8 +59,8 @@ public class StatIconInfo : MonoBehaviour
         }
     }
 
-    public void setTouchValue(bool boolean)
+    public void setTouchValue(bool touching)
     {
-        isTouching = boolean;
+        isTouching = touching;
     }
 }
