@@ -26,7 +26,7 @@ public class RockManager : MonoBehaviour
         for (int i = 0; i < rockList.Length; i++)
         {
             rockList[i] = Instantiate(rockPrefab).GetComponent<Rock>();
-            rockList[i].name = "Item " + (i + 1).ToString();
+            rockList[i].name = "Rock " + (i + 1).ToString();
             rockList[i].gameObject.SetActive(false);
         }
     }
