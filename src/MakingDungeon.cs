@@ -24,11 +24,11 @@ public class MakingDungeon : MonoBehaviour
 
     void Start()
     {
-        inputFile();
+        GenerateData();
         
         CreateMap();
     }
-    void inputFile()
+    void GenerateData()
     {
 
         d = new Dungeon(DungeonX, DungeonY);
@@ -52,7 +52,7 @@ public class MakingDungeon : MonoBehaviour
         ClearMap();
 
 
-        inputFile();
+        GenerateData();
         CreateMap();
     }
 
