@@ -26,7 +26,7 @@ public class DamagePopupManager : MonoBehaviour
         for (int i = 0; i < popUps.Length; i++)
         {
             popUps[i] = Instantiate(damagePopupPrefab);
-            popUps[i].transform.parent = canvas.transform;
+            popUps[i].transform.parent = canvas;
             popUps[i].SetActive(false);
         }
     }

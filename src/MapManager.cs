@@ -31,14 +31,14 @@ public class MapManager : MonoBehaviour
         {
             floorList[i] = Instantiate(floorPrefab);
             floorList[i].name = "Floor " + (i + 1).ToString();
-            floorList[i].gameObject.SetActive(false);
+            floorList[i].SetActive(false);
         }
 
         for (int i = 0; i < wallList.Length; i++)
         {
             wallList[i] = Instantiate(wallPrefab);
             wallList[i].name = "Wall " + (i+1).ToString();
-            wallList[i].gameObject.SetActive(false);
+            wallList[i].SetActive(false);
         }
     }
 

@@ -34,7 +34,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         // (host) a new object, with a RectTransform when typeof(RectTransform) is given.
         public GameObject(string name, params Type[] components) {
